@@ -1,0 +1,21 @@
+using System;
+using UnityEngine;
+
+public struct Index
+{
+    string value;
+    Vector2 pos;
+
+    public Index(string _value, string _valuePos)
+    {
+        value = _value;
+        char delimiter = char.Parse("_");
+        // Position text is "x_y", e.g. "12.5_-30" gives (12.5, -30).
+        string[] aPos = _valuePos.Split(delimiter);
+
+        pos = new Vector2(float.Parse(aPos[0]), float.Parse(aPos[1]));
+    }
+
+    public Vector2 GetPos() { return pos; }
+
+}

@@ -1,0 +1,45 @@
+using System;
+using UnityEngine;
+using SimpleJSON;
+
+public class ReadJson : MonoBehaviour
+{
+    public GamePlayController gameplaycontroller;
+
+    public void GetKeys()
+    {
+        // Each folder holds 100 levels: level 250 loads "Jsons3/level50", level 200 loads
+        // "Jsons2/level100".
+        int num_1 = ((AllPanel.levelNumber - 1) / 100) + 1;
+        int num_2 = (AllPanel.levelNumber % 100 != 0) ? (AllPanel.levelNumber % 100) : 100;
+
+        Debug.Log("number1_" + num_1 + "___number2_" + num_2);
+
+        string url = "Jsons" + num_1 + "/level" + num_2;
+
+        TextAsset jsonFile = Resources.Load(url) as TextAsset;
+
+        JSONNode json = JSON.Parse(jsonFile.text);
+
+        int t = 0;
+
+        foreach (var item in json["data"]["objects"].AsObject)
+        {
+            string key = item.GetType().GetProperty("Key").GetValue(item, null).ToString();
+            // ToString keeps the JSON quotes around string values, so they are stripped before
+            // parsing.
+            string value = item.GetType().GetProperty("Value").GetValue(item, null).ToString().Replace("\"", string.Empty);
+
+            Index index = new Index(key, value);
+
+            // Objects fill buttons in file order, so btn and btn3 need at least as many entries as
+            // objects.
+            gameplaycontroller.btn[t].interactable = true;
+            gameplaycontroller.btn3[t].interactable = true;
+            gameplaycontroller.btn[t].GetComponent<RectTransform>().localPosition = index.GetPos();
+            gameplaycontroller.btn3[t].GetComponent<RectTransform>().localPosition = index.GetPos();
+
+            t++;
+        }
+    }
+}
