@@ -228,7 +228,7 @@ public class GamePlayController : MonoBehaviour {
 
         int currentStars = PlayerPrefs.GetInt("level" + AllPanel.levelNumber);
         
-        if (currentStars < 2)
+        if (currentStars < 1)
         {
             allPanel.levelCount++;
             PlayerPrefs.SetInt("LevelCount", allPanel.levelCount);
