@@ -51,8 +51,8 @@ public class Scene
 		allPanel.All_Levels = Make("Levels", allPanel.Home);
 		allPanel.scrollLevels = allPanel.All_Levels.AddComponent<ScrollRect>();
 		allPanel.transformLevels = new[] { 1, 2, 3 }.Select(i => Make("Set" + i, allPanel.All_Levels).transform).ToArray();
-		allPanel.completion = Add<Text>("Completion", Make("CompletionPanel", allPanel.Home));
-		allPanel.completionPanel = allPanel.completion.transform.parent.GetComponent<RectTransform>();
+		allPanel.completionPanel = Make("CompletionPanel", allPanel.Home).GetComponent<RectTransform>();
+		allPanel.completion = Add<Text>("Completion", allPanel.completionPanel.gameObject);
 		allPanel.bottom = Make("Bottom", allPanel.Home).GetComponent<RectTransform>();
 		allPanel.magPanel = Make("MagnifierPanel", canvas);
 

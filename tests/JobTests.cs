@@ -85,8 +85,8 @@ public class JobTests
 		Assert.False(scene.allPanel.Home.activeSelf);
 		Assert.Equal(new[] { "Images1/100_1", "Images1/100_1", "Images1/100_2" }, scene.game._image.Select(image => image.texture.name));
 		var positions = new[] { (120f, -45f), (-30f, 100f), (-140f, 10f), (70f, 75f), (0f, -130f) };
-		Assert.Equal(positions, scene.game.btn.Select(button => (button.transform.localPosition.x, button.transform.localPosition.y)));
-		Assert.Equal(positions, scene.game.btn3.Select(button => (button.transform.localPosition.x, button.transform.localPosition.y)));
+		foreach (var buttons in new[] { scene.game.btn, scene.game.btn3 })
+			Assert.Equal(positions, buttons.Select(button => (button.transform.localPosition.x, button.transform.localPosition.y)));
 		Assert.Equal("120", scene.game.countTime.text);
 		scene.Do("wait 13");
 		Assert.InRange(int.Parse(scene.game.countTime.text), 108, 110);
