@@ -59,7 +59,7 @@ public class AllPanel : MonoBehaviour {
 		admobControl.RequestInterstitial ();
 
         levelCount = PlayerPrefs.GetInt("LevelCount", 0);
-        completion.text = "Completion: " + levelCount + "%";
+        completion.text = "Completion: " + levelCount * 100 / 300 + "%";
     }
 
     void AnimBottomHome()
@@ -148,6 +148,9 @@ public class AllPanel : MonoBehaviour {
 		int mags = PlayerPrefs.GetInt ("magnifier");
 		if (mags > 0)
 		{
+			// A hint finds nothing while the round isn't running, so none is spent then.
+			if (!gameplaycontroller.isStart)
+				return;
 			mags--;
 			PlayerPrefs.SetInt ("magnifier", mags);
 			PlayerPrefs.Save ();
@@ -289,6 +292,7 @@ public class AllPanel : MonoBehaviour {
 
 	public void Replay()
 	{
+        gameplaycontroller.DestroyEffects();
         gameplaycontroller._SetData();
     }
 	public void Nextplay()
@@ -350,6 +354,6 @@ public class AllPanel : MonoBehaviour {
         gameplaycontroller.DestroyEffects();
         admobControl.InadsClean ();
 		admobControl.RequestInterstitial ();
-        completion.text = "Completion: " + levelCount + "%";
+        completion.text = "Completion: " + levelCount * 100 / 300 + "%";
     }
 }

@@ -21,7 +21,8 @@ public class GamePlayController : MonoBehaviour {
 	public ReadJson readjson;
 	public Text countTime;
 	public GameObject startText;
-	bool isStart = false;
+	[HideInInspector]
+	public bool isStart = false;
 	float times = 0f;
 	public GameObject win, lose, buttons;
 	public Image[] stars;

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 public struct Index
@@ -13,7 +14,7 @@ public struct Index
         // Position text is "x_y", e.g. "12.5_-30" gives (12.5, -30).
         string[] aPos = _valuePos.Split(delimiter);
 
-        pos = new Vector2(float.Parse(aPos[0]), float.Parse(aPos[1]));
+        pos = new Vector2(float.Parse(aPos[0], CultureInfo.InvariantCulture), float.Parse(aPos[1], CultureInfo.InvariantCulture));
     }
 
     public Vector2 GetPos() { return pos; }

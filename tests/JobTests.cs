@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -21,6 +22,8 @@ public class JobTests
 		Advertisement.readyPlacements = new List<string> { "rewardedVideo", "video" };
 		Advertisement.showResult = ShowResult.Finished;
 		Console.SetOut(output);
+		// As on a device whose numbers take a decimal comma.
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 	}
 
 	static Scene Play(Scene scene, params string[] commands)
@@ -53,7 +56,7 @@ public class JobTests
 	{
 		var scene = Restart(("magnifier", 3), ("LevelCount", 7));
 		Assert.All(scene.allPanel.magTexts, text => Assert.Equal("3", text.text));
-		Assert.Equal("Completion: 7%", scene.allPanel.completion.text);
+		Assert.Equal("Completion: 2%", scene.allPanel.completion.text);
 		Assert.Equal("banner hidden", output.ToString().Trim());
 	}
 
@@ -84,7 +87,7 @@ public class JobTests
 		Assert.True(scene.allPanel.Game.activeSelf);
 		Assert.False(scene.allPanel.Home.activeSelf);
 		Assert.Equal(new[] { "Images1/100_1", "Images1/100_1", "Images1/100_2" }, scene.game._image.Select(image => image.texture.name));
-		var positions = new[] { (120f, -45f), (-30f, 100f), (-140f, 10f), (70f, 75f), (0f, -130f) };
+		var positions = new[] { (120.5f, -45f), (-30f, 100f), (-140f, 10f), (70f, 75f), (0f, -130f) };
 		foreach (var buttons in new[] { scene.game.btn, scene.game.btn3 })
 			Assert.Equal(positions, buttons.Select(button => (button.transform.localPosition.x, button.transform.localPosition.y)));
 		Assert.Equal("120", scene.game.countTime.text);
@@ -126,7 +129,9 @@ public class JobTests
 
 		// A second win of a level counts no more towards completion, and a lower result keeps the saved stars.
 		FindAll(Play(scene, "replay", "wait 3"));
-		Play(scene, "replay", "wait 3", "find 1", "find 2", "find 3", "wait 122");
+		Play(scene, "replay", "wait 3");
+		Assert.All(scene.game.btn.Concat(scene.game.btn3), button => Assert.Empty(button.transform.Cast<Transform>()));
+		Play(scene, "find 1", "find 2", "find 3", "wait 122");
 		Assert.Equal(new[] { "star", "bstar", "bstar" }, Sprites(scene.game.stars));
 		Assert.Equal((3, 1), (PlayerPrefs.GetInt("level1"), PlayerPrefs.GetInt("LevelCount")));
 	}
@@ -152,7 +157,7 @@ public class JobTests
 	[Fact]
 	public void HomeShowsTheStarsJustWonAndBackWaitsForTheMagnifierPanel()
 	{
-		var scene = Play(FindAll(Round(new Scene(), 1)), "home", "wait 1");
+		var scene = Play(FindAll(Round(Restart(("LevelCount", 2)), 1)), "home", "wait 1");
 		Assert.True(scene.allPanel.Home.activeSelf && scene.allPanel.All_Levels.activeSelf);
 		Assert.False(scene.allPanel.Game.activeSelf);
 		Assert.Equal(new[] { "star", "star", "star" }, Sprites(scene.allPanel.transformLevels[0].GetChild(0).GetComponent<LevelInfos>().stars));
