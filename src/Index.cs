@@ -10,9 +10,8 @@ public struct Index
     public Index(string _value, string _valuePos)
     {
         value = _value;
-        char delimiter = char.Parse("_");
         // Position text is "x_y", e.g. "12.5_-30" gives (12.5, -30).
-        string[] aPos = _valuePos.Split(delimiter);
+        string[] aPos = _valuePos.Split('_');
 
         pos = new Vector2(float.Parse(aPos[0], CultureInfo.InvariantCulture), float.Parse(aPos[1], CultureInfo.InvariantCulture));
     }

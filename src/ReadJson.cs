@@ -25,10 +25,10 @@ public class ReadJson : MonoBehaviour
 
         foreach (var item in json["data"]["objects"].AsObject)
         {
-            string key = item.GetType().GetProperty("Key").GetValue(item, null).ToString();
+            string key = item.Key;
             // ToString keeps the JSON quotes around string values, so they are stripped before
             // parsing.
-            string value = item.GetType().GetProperty("Value").GetValue(item, null).ToString().Replace("\"", string.Empty);
+            string value = item.Value.ToString().Replace("\"", string.Empty);
 
             Index index = new Index(key, value);
 
