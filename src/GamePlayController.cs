@@ -23,7 +23,7 @@ public class GamePlayController : MonoBehaviour {
 	public GameObject startText;
 	[HideInInspector]
 	public bool isStart = false;
-	float times = 0f;
+	float timeLeft = 0f;
 	public GameObject win, lose, buttons;
 	public Image[] stars;
 	public GameObject gamePanel;
@@ -75,7 +75,7 @@ public class GamePlayController : MonoBehaviour {
 
         count = 0;
 		score = 0;
-		times = 120f;
+		timeLeft = 120f;
 		countTime.text = "" + 120;
 		isStart = false;
 		Bg.color = new Color (1f, 1f, 1f, 0.81f);
@@ -83,20 +83,20 @@ public class GamePlayController : MonoBehaviour {
 
         // Maps level to set and picture, e.g. 150 gives Images2/50 and 200 gives Images2/100,
         // because a remainder of 0 means the last picture of a set.
-        int number1 = (AllPanel.levelNumber-1) / 100 + 1;
-        int number2 = AllPanel.levelNumber % 100;
-        if(number2 == 0)
+        int setNumber = (AllPanel.levelNumber-1) / 100 + 1;
+        int pictureNumber = AllPanel.levelNumber % 100;
+        if(pictureNumber == 0)
         {
-            number2 = 100;
+            pictureNumber = 100;
         } 
 
 		// _image[0] and [1] show the "_1" picture and _image[2] the "_2" picture.
 		for(int i = 0; i < 3; i++)
 		{
 			if(i < 2)
-				_image[i].texture = Resources.Load ("Images" + number1 + "/" + number2 + "_1") as Texture;
+				_image[i].texture = Resources.Load ("Images" + setNumber + "/" + pictureNumber + "_1") as Texture;
 			else
-                _image[i].texture = Resources.Load ("Images" + number1 + "/" + number2 + "_2") as Texture;
+                _image[i].texture = Resources.Load ("Images" + setNumber + "/" + pictureNumber + "_2") as Texture;
 
 		}
 		allPanel.SetCountsScore (0, 0);
@@ -122,15 +122,15 @@ public class GamePlayController : MonoBehaviour {
 	{
 		if (isStart)
 		{
-			if (times > 0f)
+			if (timeLeft > 0f)
 			{
-				times -= Time.deltaTime;
-				countTime.text = "" + (int)times;
+				timeLeft -= Time.deltaTime;
+				countTime.text = "" + (int)timeLeft;
 			}
 			else
 			{
 				isStart = false;
-				times = 0;
+				timeLeft = 0;
 				// At time-out, three or more finds still count as a win.
 				if (count < 3)
 				{
@@ -184,13 +184,13 @@ public class GamePlayController : MonoBehaviour {
 	IEnumerator _Lose()
 	{
 		yield return new WaitForSeconds (0.5f);
-        int number1 = (AllPanel.levelNumber - 1) / 100 + 1;
-        int number2 = AllPanel.levelNumber % 100;
-        if (number2 == 0)
+        int setNumber = (AllPanel.levelNumber - 1) / 100 + 1;
+        int pictureNumber = AllPanel.levelNumber % 100;
+        if (pictureNumber == 0)
         {
-            number2 = 100;
+            pictureNumber = 100;
         }
-        nextLevel.texture = Resources.Load("Images" + number1 + "/" + number2 + "_1") as Texture;
+        nextLevel.texture = Resources.Load("Images" + setNumber + "/" + pictureNumber + "_1") as Texture;
         nextLevel.gameObject.SetActive(true);
         Bg.color = new Color (1f, 1f, 1f, 1f);
 		gamePanel.SetActive (false);
@@ -212,18 +212,18 @@ public class GamePlayController : MonoBehaviour {
 		yield return new WaitForSeconds (0.5f);
         // Works out the picture for the following level, e.g. level 100 gives Images2/1 and level
         // 99 gives Images1/100. Past 300 it stays on Images3/100.
-        int number1 = AllPanel.levelNumber / 100 + 1;
-        int number2 = (AllPanel.levelNumber + 1) % 100; // 1 - 100
-        if (number2 == 0)
+        int setNumber = AllPanel.levelNumber / 100 + 1;
+        int pictureNumber = (AllPanel.levelNumber + 1) % 100; // 1 - 100
+        if (pictureNumber == 0)
         {
-            number2 = 100;
+            pictureNumber = 100;
         }
-        if(number1 > 3)
+        if(setNumber > 3)
         {
-            number1 = 3;
-            number2 = 100;
+            setNumber = 3;
+            pictureNumber = 100;
         }
-        nextLevel.texture = Resources.Load("Images" + number1 + "/" + number2 + "_1") as Texture;
+        nextLevel.texture = Resources.Load("Images" + setNumber + "/" + pictureNumber + "_1") as Texture;
         nextLevel.gameObject.SetActive(true);
         //save game win
 

@@ -10,12 +10,12 @@ public class ReadJson : MonoBehaviour
     {
         // Each folder holds 100 levels: level 250 loads "Jsons3/level50", level 200 loads
         // "Jsons2/level100".
-        int num_1 = ((AllPanel.levelNumber - 1) / 100) + 1;
-        int num_2 = (AllPanel.levelNumber % 100 != 0) ? (AllPanel.levelNumber % 100) : 100;
+        int setNumber = ((AllPanel.levelNumber - 1) / 100) + 1;
+        int pictureNumber = (AllPanel.levelNumber % 100 != 0) ? (AllPanel.levelNumber % 100) : 100;
 
-        Debug.Log("number1_" + num_1 + "___number2_" + num_2);
+        Debug.Log("number1_" + setNumber + "___number2_" + pictureNumber);
 
-        string url = "Jsons" + num_1 + "/level" + num_2;
+        string url = "Jsons" + setNumber + "/level" + pictureNumber;
 
         TextAsset jsonFile = Resources.Load(url) as TextAsset;
 
