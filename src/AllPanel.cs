@@ -233,12 +233,12 @@ public class AllPanel : MonoBehaviour {
 				for(int j = 0; j < levels; j++)
 				{
 					GameObject obj = Instantiate (levelpref, transformLevels [i]);
-					obj.name = "level" + (i * 100 + j + 1);
+					obj.name = "level" + (i * levels + j + 1);
 
 					LevelInfos _infos = obj.GetComponent<LevelInfos>();
 					_infos.allpanel = this;
 					Texture imageLevel = Resources.Load ("Images" + (i + 1) + "/" + (j + 1) + "_1") as Texture;
-					_infos.SetInfosLevel (imageLevel, i * 100 + j + 1, this);
+					_infos.SetInfosLevel (imageLevel, i * levels + j + 1, this);
 					yield return null;
 				}
 			}

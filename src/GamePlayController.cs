@@ -83,11 +83,11 @@ public class GamePlayController : MonoBehaviour {
 
         // Maps level to set and picture, e.g. 150 gives Images2/50 and 200 gives Images2/100,
         // because a remainder of 0 means the last picture of a set.
-        int setNumber = (AllPanel.levelNumber-1) / 100 + 1;
-        int pictureNumber = AllPanel.levelNumber % 100;
+        int setNumber = (AllPanel.levelNumber-1) / AllPanel.levels + 1;
+        int pictureNumber = AllPanel.levelNumber % AllPanel.levels;
         if(pictureNumber == 0)
         {
-            pictureNumber = 100;
+            pictureNumber = AllPanel.levels;
         } 
 
 		// _image[0] and [1] show the "_1" picture and _image[2] the "_2" picture.
@@ -184,11 +184,11 @@ public class GamePlayController : MonoBehaviour {
 	IEnumerator _Lose()
 	{
 		yield return new WaitForSeconds (0.5f);
-        int setNumber = (AllPanel.levelNumber - 1) / 100 + 1;
-        int pictureNumber = AllPanel.levelNumber % 100;
+        int setNumber = (AllPanel.levelNumber - 1) / AllPanel.levels + 1;
+        int pictureNumber = AllPanel.levelNumber % AllPanel.levels;
         if (pictureNumber == 0)
         {
-            pictureNumber = 100;
+            pictureNumber = AllPanel.levels;
         }
         nextLevel.texture = Resources.Load("Images" + setNumber + "/" + pictureNumber + "_1") as Texture;
         nextLevel.gameObject.SetActive(true);
@@ -212,16 +212,16 @@ public class GamePlayController : MonoBehaviour {
 		yield return new WaitForSeconds (0.5f);
         // Works out the picture for the following level, e.g. level 100 gives Images2/1 and level
         // 99 gives Images1/100. Past 300 it stays on Images3/100.
-        int setNumber = AllPanel.levelNumber / 100 + 1;
-        int pictureNumber = (AllPanel.levelNumber + 1) % 100; // 1 - 100
+        int setNumber = AllPanel.levelNumber / AllPanel.levels + 1;
+        int pictureNumber = (AllPanel.levelNumber + 1) % AllPanel.levels; // 1 - 100
         if (pictureNumber == 0)
         {
-            pictureNumber = 100;
+            pictureNumber = AllPanel.levels;
         }
         if(setNumber > 3)
         {
             setNumber = 3;
-            pictureNumber = 100;
+            pictureNumber = AllPanel.levels;
         }
         nextLevel.texture = Resources.Load("Images" + setNumber + "/" + pictureNumber + "_1") as Texture;
         nextLevel.gameObject.SetActive(true);

@@ -10,8 +10,8 @@ public class ReadJson : MonoBehaviour
     {
         // Each folder holds 100 levels: level 250 loads "Jsons3/level50", level 200 loads
         // "Jsons2/level100".
-        int setNumber = ((AllPanel.levelNumber - 1) / 100) + 1;
-        int pictureNumber = (AllPanel.levelNumber % 100 != 0) ? (AllPanel.levelNumber % 100) : 100;
+        int setNumber = ((AllPanel.levelNumber - 1) / AllPanel.levels) + 1;
+        int pictureNumber = (AllPanel.levelNumber % AllPanel.levels != 0) ? (AllPanel.levelNumber % AllPanel.levels) : AllPanel.levels;
 
         Debug.Log("number1_" + setNumber + "___number2_" + pictureNumber);
 
