@@ -19,7 +19,7 @@ public class AdmobControl : MonoBehaviour {
 		 string adUnitId = BannersID ;
 		
 		// Create a standard banner at the bottom of the screen.
-		bannerAds = new BannerView(adUnitId, GoogleMobileAds.Api.AdSize.Banner, AdPosition.Bottom);
+		bannerAds = new BannerView(adUnitId, AdSize.Banner, AdPosition.Bottom);
 		
 		// Create an empty ad request.
 		AdRequest request = new AdRequest.Builder().Build();

@@ -197,7 +197,7 @@ public class AllPanel : MonoBehaviour {
         // Game and Home are swapped only when this tween ends. Activating Game runs
         // GamePlayController.OnEnable, which starts the round.
         LeanTween.move(completionPanel, new Vector2(0f, 420f), 0.55f).setOnComplete(() => {
-            completionPanel.transform.gameObject.SetActive(false);
+            completionPanel.gameObject.SetActive(false);
             Game.SetActive(true);
             Home.SetActive(false);
             

@@ -290,7 +290,7 @@ public class GamePlayController : MonoBehaviour {
             }
 
             obj.interactable = false;
-            Effect(obj.gameObject.transform);
+            Effect(obj.transform);
 
             if (btn.Contains(obj))
             {

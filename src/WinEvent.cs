@@ -9,6 +9,6 @@ public class WinEvent : MonoBehaviour {
     {
         gamePlayController.bg3.SetActive(false);
         gamePlayController.Win();
-        this.gameObject.SetActive(false);
+        gameObject.SetActive(false);
     }
 }
